@@ -316,6 +316,46 @@ public partial class TxConv
 	}
 
 	/// <summary>
+	/// The first rule whose srcstr matches the line converts it. Returns -1 when no rule matches,
+	/// -2 for a GET key of 10 or more, 1 (OFF_NEXT) or 2 (OFF) for a GET header by DPOSE, else 0.
+	/// </summary>
+	private int execHeadConv(string srcStr, out string dstSp)
+	{
+		string sExp;
+		int rt;
+
+		dstSp = srcStr;
+		foreach (stTxtRule rule in pConvInf.txtRule)
+		{
+			if (!Regex.IsMatch(srcStr, rule.srcstr))
+			{
+				continue;
+			}
+			sExp = preExtLIST(rule.repstr, iLoop, pConvInf.txtList);
+			sExp = preExtEXTRA(sExp, iLoop, pConvInf.txtList);
+
+			rt = execGETConv(srcStr, rule.srcstr, sExp);
+			if (rt == -1)
+			{
+				return -2;
+			}
+			else if (rt == 1)
+			{
+				if (def_val_DPOSE.Equals(VAL_ON))
+				{
+					return 1;
+				}
+				return 2;
+			}
+
+			sExp = execVALConv(sExp);
+			dstSp = Regex.Replace(srcStr, rule.srcstr, sExp);
+			return 0;
+		}
+		return -1;
+	}
+
+	/// <summary>
 	/// ％％展開（LIST型、LIST型）
 	/// </summary>
 	private string preExtLIST(string srcStr, int listlp, stTxtList[] cInf)

@@ -15,7 +15,7 @@ namespace CytaRio {
         /// </summary>
         private List<stTxtInit> initInf;
         /// <summary>
-        /// The rule list is only stored and handed out here; no method shown applies the rules.
+        /// The rule list is stored here; TxConv.execHeadConv applies the rules in order.
         /// </summary>
         private List<stTxtRule> ruleInf;
         private List<stTxtList> listInf;

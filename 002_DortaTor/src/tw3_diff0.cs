@@ -213,10 +213,10 @@ namespace DortaTor
         if(IntPtr.Size == 4)
         {
           Native32 ym0 = new Native32();
-          wret2 = ym0.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_add, out out_del, out out_chg, out out_dif );
+          wret2 = ym0.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_dif, out out_add, out out_del, out out_chg );
         }else{
           Native64 ym1 = new Native64();
-          wret2 = ym1.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_add, out out_del, out out_chg, out out_dif );
+          wret2 = ym1.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_dif, out out_add, out out_del, out out_chg );
         }
 
         List<diffStct> faryW = new List<diffStct>();    /* 結果取得 */
