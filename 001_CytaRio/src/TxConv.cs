@@ -331,8 +331,9 @@ public partial class TxConv
 			{
 				continue;
 			}
-			sExp = preExtLIST(rule.repstr, iLoop, pConvInf.txtList);
-			sExp = preExtEXTRA(sExp, iLoop, pConvInf.txtList);
+			stTxtList[] cInf = pConvInf.txtList;
+			sExp = preExtLIST(rule.repstr, iLoop, cInf);
+			sExp = preExtEXTRA(sExp, iLoop, cInf);
 
 			rt = execGETConv(srcStr, rule.srcstr, sExp);
 			if (rt == -1)
