@@ -76,10 +76,12 @@ public class TxConvTests
 		Assert.Equal(new[] { "A" }, vDstStr);
 	}
 
-	[Fact]
-	public void GetKeyOfTenStopsAndKeepsEarlierLines()
+	[Theory]
+	[InlineData("%%%GET,10,x%%%")]
+	[InlineData("%%%VAL,10%%%")]
+	public void GetOrValKeyOfTenStopsAndKeepsEarlierLines(string vRepStr)
 	{
-		TxConv conv = MakeConv("^a$", "A", "^stop$", "%%%GET,10,x%%%");
+		TxConv conv = MakeConv("^a$", "A", "^stop$", vRepStr);
 		List<string> vDstStr;
 
 		Assert.Equal(-2, conv.ConvText(new List<string> { "a", "stop", "a" }, out vDstStr));

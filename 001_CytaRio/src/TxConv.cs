@@ -317,7 +317,7 @@ public partial class TxConv
 
 	/// <summary>
 	/// The first rule whose srcstr matches the line converts it. Returns -1 when no rule matches,
-	/// -2 for a GET key of 10 or more, 1 (OFF_NEXT) or 2 (OFF) for a GET header by DPOSE, else 0.
+	/// -2 for a GET or VAL key of 10 or more, 1 (OFF_NEXT) or 2 (OFF) for a GET header by DPOSE, else 0.
 	/// </summary>
 	private int execHeadConv(string srcStr, out string dstSp)
 	{
@@ -350,6 +350,10 @@ public partial class TxConv
 			}
 
 			sExp = execVALConv(sExp);
+			if (sExp == null)
+			{
+				return -2;
+			}
 			dstSp = Regex.Replace(srcStr, rule.srcstr, sExp);
 			return 0;
 		}
@@ -489,6 +493,7 @@ public partial class TxConv
 
 	/// <summary>
 	/// VALかどうか
+	/// Returns null for a VAL key of 10 or more.
 	/// </summary>
 	private string execVALConv(string sStr)
 	{
@@ -506,6 +511,11 @@ public partial class TxConv
 			{
 				// (VAL,3)
 				iValKey = int.Parse(mv.Groups[4].Value);
+				// key check
+				if (iValKey >= 10)
+				{
+					return null;
+				}
 				string sValV = GET_INF[iValKey];
 
 				sExp = mv.Groups[1].Value + sValV + mv.Groups[6].Value;
