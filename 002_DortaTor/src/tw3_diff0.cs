@@ -296,16 +296,17 @@ namespace DortaTor
        */
       public int ReadFile(string vFileName , out List<string> vFileAry)
       {                              
-        // The engine's return code is not checked here. The line count comes from the returned
-        // array alone.
+        // The line count comes from the returned array alone; the engine's return code is
+        // passed back to the caller.
         object[] outret;
+        int wret2;
         if(IntPtr.Size == 4)
         {
           Native32 ym0 = new Native32();
-          ym0.ReadFile(  vFileName , out outret );          /* リスト読込み */
+          wret2 = ym0.ReadFile(  vFileName , out outret );          /* リスト読込み */
         }else{
           Native64 ym1 = new Native64();
-          ym1.ReadFile(  vFileName , out outret );          /* リスト読込み */
+          wret2 = ym1.ReadFile(  vFileName , out outret );          /* リスト読込み */
         }
 
         /* 読込みファイルの取得 */
@@ -318,8 +319,8 @@ namespace DortaTor
           string strline = Convert.ToString(outret[i]);
           vFileAry.Add(strline);
         }       
-        // Always returns 0, whatever the engine reported.
-        return 0;      /* unsafeなし */
+        // Returns the engine's result for the read unchanged.
+        return wret2;      /* unsafeなし */
       }
 
       /*
@@ -337,16 +338,17 @@ namespace DortaTor
           io_s1[i] = vFileAry[i];
         }
 
+        int wret2;
         if(IntPtr.Size == 4)
         {
           Native32 ym0 = new Native32();
-          ym0.WriteFile(  vFileName , ref io_s1 );
+          wret2 = ym0.WriteFile(  vFileName , ref io_s1 );
         }else{
           Native64 ym1 = new Native64();
-          ym1.WriteFile(  vFileName , ref io_s1 );
+          wret2 = ym1.WriteFile(  vFileName , ref io_s1 );
         }
-        // Always returns 0. The engine's result for the write is discarded.
-        return 0;      /* unsafeなし */
+        // Returns the engine's result for the write unchanged.
+        return wret2;      /* unsafeなし */
       }
 
     }            /* MideTroWDiff */
