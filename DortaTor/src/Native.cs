@@ -48,8 +48,7 @@ namespace DortaTor
       /// </summary>
       public int GetDiff(int in_mode , int in_fmt , int in_csvfmt , ref object[] io_s1 , ref object[] io_s2 , out object[] out_ret )
       {
-        int t1ret = YSTXCLIB_GetDiffStr( in_mode , in_fmt , in_csvfmt , ref io_s1 , ref io_s2 , out out_ret );
-        return t1ret;
+        return YSTXCLIB_GetDiffStr( in_mode , in_fmt , in_csvfmt , ref io_s1 , ref io_s2 , out out_ret );
       }
       /// <summary>
       /// The native counts come back in the order dif, add, del, chg, so callers must bind their
@@ -57,18 +56,15 @@ namespace DortaTor
       /// </summary>
       public int MakeDiff(int in_fmt , ref object[] io_s1 , ref object[] io_s2 , out object[,] out_ret , out int out_dif , out int out_add , out int out_del , out int out_chg )
       {
-        int tret = YSTXCLIB_MakeDiffStr(in_fmt , ref io_s1 , ref io_s2 , out out_ret , out out_dif , out out_add , out out_del , out out_chg );
-        return tret;
+        return YSTXCLIB_MakeDiffStr(in_fmt , ref io_s1 , ref io_s2 , out out_ret , out out_dif , out out_add , out out_del , out out_chg );
       }
       public int ReadFile(string vInFilePath , out object[] out_ret ) /* ファイル読込み追加 */
       {
-        int tret = YSTXCLIB_ReadFile( vInFilePath , out out_ret );
-        return tret;
+        return YSTXCLIB_ReadFile( vInFilePath , out out_ret );
       }
       public int WriteFile(string vOutFilePath , ref object[] io_s1 ) /* ファイル書き出し追加 */
       {
-        int tret = YSTXCLIB_WriteFile( vOutFilePath , ref io_s1 );
-        return tret;
+        return YSTXCLIB_WriteFile( vOutFilePath , ref io_s1 );
       }
 
 
@@ -78,8 +74,7 @@ namespace DortaTor
       /// </summary>
       public int FmtDiff(int in_fmt , int in_dtl , int in_csvfmt , ref object[,] io_s1 , out object[] out_ret )
       {
-        int tret = YSTXCLIB_FmtDiffStr(in_fmt , in_dtl , in_csvfmt , ref io_s1 , out out_ret );
-        return tret;
+        return YSTXCLIB_FmtDiffStr(in_fmt , in_dtl , in_csvfmt , ref io_s1 , out out_ret );
       }
     }
 
@@ -122,29 +117,24 @@ namespace DortaTor
 
       public int GetDiff(int in_mode , int in_fmt ,int in_csvfmt ,ref object[] io_s1, ref object[] io_s2, out object[] out_ret)
       {
-        int t1ret = YSTXCLIB_GetDiffStr( in_mode , in_fmt ,in_csvfmt , ref io_s1, ref io_s2, out out_ret);
-        return t1ret;
+        return YSTXCLIB_GetDiffStr( in_mode , in_fmt ,in_csvfmt , ref io_s1, ref io_s2, out out_ret);
       }
       public int MakeDiff(int in_fmt, ref object[] io_s1, ref object[] io_s2, out object[,] out_ret, out int out_dif, out int out_add, out int out_del, out int out_chg)
       {
-        int tret = YSTXCLIB_MakeDiffStr(in_fmt, ref io_s1, ref io_s2, out out_ret, out out_dif, out out_add, out out_del, out out_chg);
-        return tret;
+        return YSTXCLIB_MakeDiffStr(in_fmt, ref io_s1, ref io_s2, out out_ret, out out_dif, out out_add, out out_del, out out_chg);
       }
       public int ReadFile(string vInFilePath , out object[] out_ret) /* ファイル読込み追加 */
       {
-        int tret = YSTXCLIB_ReadFile( vInFilePath , out out_ret );
-        return tret;
+        return YSTXCLIB_ReadFile( vInFilePath , out out_ret );
       }
       public int WriteFile(string vOutFilePath , ref object[] io_s1 ) /* ファイル書き出し追加 */
       {    
-        int tret = YSTXCLIB_WriteFile( vOutFilePath , ref io_s1 );
-        return tret;
+        return YSTXCLIB_WriteFile( vOutFilePath , ref io_s1 );
       }
 
       public int FmtDiff(int in_fmt, int in_dtl ,int in_csvfmt, ref object[,] io_s1, out object[] out_ret)
       {
-        int tret = YSTXCLIB_FmtDiffStr(in_fmt, in_dtl ,in_csvfmt, ref io_s1, out out_ret);
-        return tret;
+        return YSTXCLIB_FmtDiffStr(in_fmt, in_dtl ,in_csvfmt, ref io_s1, out out_ret);
       }
 
     }
