@@ -4,7 +4,6 @@ using CytaRio;  /* 追加 */
 
 namespace DortaTor
 {
-    using YD = DortaTor.MideTroWDiff;
     // ----------------------------
     // 定数カプセル格納クラス
     // ----------------------------
@@ -103,7 +102,7 @@ namespace DortaTor
       public void Init()
       {
         /* ログファイル */
-        DBGLOGFILE = "MideTroWDiff.log";
+        DBGLOGFILE = DefLogFile;
       }
       /// <summary>
       /// Must be called before any diff or file method, since they all log through mlogobj. It also
@@ -115,7 +114,7 @@ namespace DortaTor
         DBGMODE = vDbgmode;
         mlogobj= new CytaRio.LogCtrl();
         mlogobj.LogInit(DBGLOGFILE);
-        mlogobj.LogOpen(0);
+        mlogobj.LogOpen(LogCtrl.DefLogNone);
 
         DifNorLine = 0;
         DifAddLine = 0;
@@ -142,16 +141,16 @@ namespace DortaTor
       {
         // Copies each list into an object array, which is the form the engine accepts. A null list
         // throws here.
-        int t9cnt = vStr1.Count;
-        mlogobj.LogfPrint(0,0,"GetDiffStr(str1)行="+t9cnt);
-        object[] io_s1 = new object[t9cnt];        /* 配列変換 */
-        for( int i = 0 ; i < t9cnt ; i++ ){
+        int cnt1 = vStr1.Count;
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"GetDiffStr(str1)行="+cnt1);
+        object[] io_s1 = new object[cnt1];        /* 配列変換 */
+        for( int i = 0 ; i < cnt1 ; i++ ){
           io_s1[i] = vStr1[i];
         }
-        int t9cnt2 = vStr2.Count;
-        mlogobj.LogfPrint(0,0,"GetDiffStr(str2)行="+t9cnt2);
-        object[] io_s2 = new object[t9cnt2];        /* 配列変換 */
-        for( int i = 0 ; i < t9cnt2 ; i++ ){
+        int cnt2 = vStr2.Count;
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"GetDiffStr(str2)行="+cnt2);
+        object[] io_s2 = new object[cnt2];        /* 配列変換 */
+        for( int i = 0 ; i < cnt2 ; i++ ){
           io_s2[i] = vStr2[i];
         }
 
@@ -161,14 +160,14 @@ namespace DortaTor
         // the 64-bit DLL is used.
         if(IntPtr.Size == 4)
         {
-          Native32 ym0 = new Native32();
-          wret2 = ym0.GetDiff(  DBGMODE , vFmt , vCsvFmt , ref io_s1, ref io_s2, out outret);
+          Native32 native32 = new Native32();
+          wret2 = native32.GetDiff(  DBGMODE , vFmt , vCsvFmt , ref io_s1, ref io_s2, out outret);
         }else{
-          Native64 ym1 = new Native64();
-          wret2 = ym1.GetDiff(  DBGMODE , vFmt , vCsvFmt , ref io_s1, ref io_s2, out outret);
+          Native64 native64 = new Native64();
+          wret2 = native64.GetDiff(  DBGMODE , vFmt , vCsvFmt , ref io_s1, ref io_s2, out outret);
         }
 
-        List<string> fileary2 = new List<string>();    /* 結果取得 */
+        List<string> lineary = new List<string>();    /* 結果取得 */
         // The engine output is read only when the return code is positive. Any other code gives an
         // empty list, not an error.
         if(wret2 > 0 )
@@ -177,11 +176,11 @@ namespace DortaTor
             {
               // Convert.ToString turns a null element into an empty string.
               string strline = Convert.ToString(outret[i]);
-              fileary2.Add(strline);
+              lineary.Add(strline);
             }
         }
         
-        return fileary2;
+        return lineary;
       }            /* GetDiffStr */
       /*
        vStr1 [in] 比較前
@@ -191,16 +190,16 @@ namespace DortaTor
        */
       public List<diffStct> MakeDiffStr(  List<string> vStr1 , List<string> vStr2  )
       {
-        int t9cnt = vStr1.Count;
-        mlogobj.LogfPrint(0,0,"MakeDiffStr(str1)行="+t9cnt);
-        object[] io_s1 = new object[t9cnt];        /* 配列変換 */
-        for( int i = 0 ; i < t9cnt ; i++ ){
+        int cnt1 = vStr1.Count;
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"MakeDiffStr(str1)行="+cnt1);
+        object[] io_s1 = new object[cnt1];        /* 配列変換 */
+        for( int i = 0 ; i < cnt1 ; i++ ){
           io_s1[i] = vStr1[i];
         }
-        int t9cnt2 = vStr2.Count;
-        mlogobj.LogfPrint(0,0,"MakeDiffStr(str2)行="+t9cnt2);
-        object[] io_s2 = new object[t9cnt2];        /* 配列変換 */
-        for( int i = 0 ; i < t9cnt2 ; i++ ){
+        int cnt2 = vStr2.Count;
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"MakeDiffStr(str2)行="+cnt2);
+        object[] io_s2 = new object[cnt2];        /* 配列変換 */
+        for( int i = 0 ; i < cnt2 ; i++ ){
           io_s2[i] = vStr2[i];
         }
 
@@ -212,14 +211,14 @@ namespace DortaTor
         int wret2;
         if(IntPtr.Size == 4)
         {
-          Native32 ym0 = new Native32();
-          wret2 = ym0.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_dif, out out_add, out out_del, out out_chg );
+          Native32 native32 = new Native32();
+          wret2 = native32.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_dif, out out_add, out out_del, out out_chg );
         }else{
-          Native64 ym1 = new Native64();
-          wret2 = ym1.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_dif, out out_add, out out_del, out out_chg );
+          Native64 native64 = new Native64();
+          wret2 = native64.MakeDiff(  DBGMODE , ref io_s1, ref io_s2, out outret, out out_dif, out out_add, out out_del, out out_chg );
         }
 
-        List<diffStct> faryW = new List<diffStct>();    /* 結果取得 */
+        List<diffStct> difary = new List<diffStct>();    /* 結果取得 */
         if(wret2 > 0 )
         {
           // GetUpperBound returns the last index, so one is added to get the row count. For
@@ -237,7 +236,7 @@ namespace DortaTor
             wdif.addLine = Convert.ToString(outret[i,2]);
             wdif.delStr = Convert.ToString(outret[i,3]);
             wdif.addStr = Convert.ToString(outret[i,4]);
-            faryW.Add(wdif);        /* 構造体の加算 */
+            difary.Add(wdif);        /* 構造体の加算 */
           }
         }
         // The totals are overwritten on every call, even when the engine reports failure, so they
@@ -247,7 +246,7 @@ namespace DortaTor
         DifDelLine = out_del;
         DifChgLine = out_chg;
         
-        return faryW;
+        return difary;
       }            /* MakeDiffStr */
       /*
        * vFmt [in] 整形指定(0固定)) DefDifFmt0 = 0 一行差分整形出力
@@ -257,12 +256,12 @@ namespace DortaTor
        */
       public List<string> FmtDiffList(   int vFmt , int vCsvFmt , List<diffStct> vDFList )
       {
-        int t9cnt = vDFList.Count;
-        mlogobj.LogfPrint(0,0,"FmtDiffList(str1)行="+t9cnt);
+        int difcnt = vDFList.Count;
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"FmtDiffList(str1)行="+difcnt);
         // Rebuilds the rows in the same five-column order that MakeDiffStr reads, so a list from
         // MakeDiffStr can be passed back unchanged.
-        object[,] io_s1 = new object[t9cnt,5];        /* 配列変換 */
-        for( int i = 0 ; i < t9cnt ; i++ ){
+        object[,] io_s1 = new object[difcnt,5];        /* 配列変換 */
+        for( int i = 0 ; i < difcnt ; i++ ){
           io_s1[i,0] = vDFList[i].action;
           io_s1[i,1] = vDFList[i].delLine;
           io_s1[i,2] = vDFList[i].addLine;
@@ -273,20 +272,20 @@ namespace DortaTor
         int wret2;
         if(IntPtr.Size == 4)
         {
-          Native32 ym0 = new Native32();
-          wret2 = ym0.FmtDiff(DBGMODE, vFmt, vCsvFmt, ref io_s1, out outret);
+          Native32 native32 = new Native32();
+          wret2 = native32.FmtDiff(DBGMODE, vFmt, vCsvFmt, ref io_s1, out outret);
         }else{
-          Native64 ym1 = new Native64();
-          wret2 = ym1.FmtDiff(DBGMODE, vFmt, vCsvFmt, ref io_s1, out outret);
+          Native64 native64 = new Native64();
+          wret2 = native64.FmtDiff(DBGMODE, vFmt, vCsvFmt, ref io_s1, out outret);
         }
         
-        List<string> fileary2 = new List<string>();    /* 結果取得 */
+        List<string> lineary = new List<string>();    /* 結果取得 */
         for(int i = 0 , n = outret.Length; i < n; i++)
         {
           string strline = Convert.ToString(outret[i]);
-          fileary2.Add(strline);
+          lineary.Add(strline);
         }       
-        return fileary2;
+        return lineary;
       }            /* FmtDiffList */
 
 
@@ -302,19 +301,19 @@ namespace DortaTor
         int wret2;
         if(IntPtr.Size == 4)
         {
-          Native32 ym0 = new Native32();
-          wret2 = ym0.ReadFile(  vFileName , out outret );          /* リスト読込み */
+          Native32 native32 = new Native32();
+          wret2 = native32.ReadFile(  vFileName , out outret );          /* リスト読込み */
         }else{
-          Native64 ym1 = new Native64();
-          wret2 = ym1.ReadFile(  vFileName , out outret );          /* リスト読込み */
+          Native64 native64 = new Native64();
+          wret2 = native64.ReadFile(  vFileName , out outret );          /* リスト読込み */
         }
 
         /* 読込みファイルの取得 */
-        int t8cnt = outret.Length;
+        int linecnt = outret.Length;
         // Logs the file name together with the number of lines read.
-        mlogobj.LogfPrint(0,0,"読込みファイル名="+vFileName+" 行数="+t8cnt);
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"読込みファイル名="+vFileName+" 行数="+linecnt);
         vFileAry = new List<string>();   
-        for(int i=0; i<t8cnt;i++)
+        for(int i=0; i<linecnt;i++)
         {
           string strline = Convert.ToString(outret[i]);
           vFileAry.Add(strline);
@@ -331,21 +330,21 @@ namespace DortaTor
       {                                 // vFileAry=書込みリスト
         // Copies the list into an object array for the engine, in the same way as the diff
         // methods.
-        int t9cnt = vFileAry.Count;     /* 配列変換 */
-        mlogobj.LogfPrint(0,0,"書き込みファイル名="+vFileName+" 行数="+t9cnt);
-        object[] io_s1 = new object[t9cnt];
-        for( int i = 0 ; i < t9cnt ; i++ ){
+        int linecnt = vFileAry.Count;     /* 配列変換 */
+        mlogobj.LogfPrint(LogCtrl.DefInfLog,LogCtrl.DefTypNor,"書き込みファイル名="+vFileName+" 行数="+linecnt);
+        object[] io_s1 = new object[linecnt];
+        for( int i = 0 ; i < linecnt ; i++ ){
           io_s1[i] = vFileAry[i];
         }
 
         int wret2;
         if(IntPtr.Size == 4)
         {
-          Native32 ym0 = new Native32();
-          wret2 = ym0.WriteFile(  vFileName , ref io_s1 );
+          Native32 native32 = new Native32();
+          wret2 = native32.WriteFile(  vFileName , ref io_s1 );
         }else{
-          Native64 ym1 = new Native64();
-          wret2 = ym1.WriteFile(  vFileName , ref io_s1 );
+          Native64 native64 = new Native64();
+          wret2 = native64.WriteFile(  vFileName , ref io_s1 );
         }
         // Returns the engine's result for the write unchanged.
         return wret2;      /* unsafeなし */
