@@ -461,9 +461,7 @@ public partial class TxConv
 				{
 					// Only $1 and $2 select a group; any other $ form gives group 0, which is the
 					// whole match.
-					int n = getNum(sGetVal);
-					string value = m2.Groups[n].Value;
-					GET_INF[iGetKey] = value;
+					GET_INF[iGetKey] = m2.Groups[getNum(sGetVal)].Value;
 				}
 			}
 			rt = 1;
@@ -498,7 +496,6 @@ public partial class TxConv
 	private string execVALConv(string sStr)
 	{
 		string sDat = sStr;
-		string sExp;
 
 		// Each marker is replaced in turn until none remains. A stored value that itself contains
 		// a VAL marker is expanded again.
@@ -518,14 +515,12 @@ public partial class TxConv
 				}
 				string sValV = GET_INF[iValKey];
 
-				sExp = mv.Groups[1].Value + sValV + mv.Groups[6].Value;
-				sDat = sExp;
+				sDat = mv.Groups[1].Value + sValV + mv.Groups[6].Value;
 				continue;
 			}
 			break;
 		}
-		sExp = sDat;
-		return sExp;
+		return sDat;
 	}
 
 	/// <summary>
@@ -543,7 +538,7 @@ public partial class TxConv
 
 		while ((sVal = objStrRd.ReadLine()) != null)
 		{
-			txFile.Add((object)sVal);
+			txFile.Add(sVal);
 			ret++;
 		}
 		objStrRd.Close();
